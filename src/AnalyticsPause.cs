@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.Analytics.Experimental;
+
+/// <summary>
+/// Sends a screen-visit analytics event under the name Pause.
+/// </summary>
+public class AnalyticsPause : MonoBehaviour
+{
+    void OnEnbale()
+    {
+        AnalyticsEvent.ScreenVisit ("Pause");
+    }
+
+    void Update()
+    {
+
+    }
+}
