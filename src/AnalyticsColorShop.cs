@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class AnalyticsColorShop : MonoBehaviour
 {
-    void OnEnbale()
+    void OnEnable()
     {
         Dictionary<string, System.Object> param = new Dictionary<string, System.Object>();
         AnalyticsEvent.ScreenVisit("ColorShop");

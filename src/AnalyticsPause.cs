@@ -6,7 +6,7 @@ using UnityEngine.Analytics.Experimental;
 /// </summary>
 public class AnalyticsPause : MonoBehaviour
 {
-    void OnEnbale()
+    void OnEnable()
     {
         AnalyticsEvent.ScreenVisit ("Pause");
     }

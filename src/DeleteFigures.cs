@@ -17,6 +17,7 @@ public class DeleteFigures : MonoBehaviour {
         if (controller.countFigure > 1)//если кол-во выставленных фигур больше 1 
         {
             Vector3 endPos = Camera.main.WorldToScreenPoint(controller.GetLastFigure().endPos + Vector3.up * 2);
+            btnDelete.anchoredPosition = endPos;//кнопка над концом последней фигуры
 
         }
         else

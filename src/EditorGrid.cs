@@ -25,6 +25,7 @@ public class EditorGrid : MonoBehaviour
         // Size is read once, so later resizing does not change the cell count.
         width = GetComponent<RectTransform>().sizeDelta.x;
         height = GetComponent<RectTransform>().sizeDelta.y;
+        Set();//создаём ячейки сетки
     }
 
     void OnEnable()//на включении

@@ -165,7 +165,7 @@ public class SetFigureOnLocation : MonoBehaviour {
 
         Analytics.CustomEvent("CustomLocation: count figures", new Dictionary<string, object>
         {
-            { "Count", figures.Length },
+            { "Count", countFigure },
         });
     }
 

@@ -22,8 +22,8 @@ public class SetPointLoop : MonoBehaviour {
     {
         Transform obj = GameObject.Find(string.Empty + index).transform;
         obj.position = new Vector3(0, 0, -radius);
-        // Every call starts from (0,0,-radius) and turns one step of 360/endNum about the x axis;
-        // for example, endNum 8 gives 45°.
-        obj.RotateAround(new Vector3(0, 0, 0), Vector3.right, 360f / endNum);
+        // Every call starts from (0,0,-radius) and turns index steps of 360/endNum about the x axis;
+        // for example, endNum 8 puts point 3 at 135°.
+        obj.RotateAround(new Vector3(0, 0, 0), Vector3.right, 360f / endNum * index);
     }
 }
