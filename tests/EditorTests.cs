@@ -37,27 +37,20 @@ public class EditorTests
     public void DraggedInFigureFollowsTheFingerOnWholeUnitsWithinBounds()
     {
         Editor();
-        EditorDragFigure button = Scenes.Panel[(int)Figure.Dirt];
-        button.OnStartDragFigure();
-        button.InDragZone();
-        Frames(1);
-        FigureItem piece = Scenes.Controller.GetLastFigure();
+        FigureItem piece = DragIn(Figure.Dirt);
 
         TouchAt(new Vector3(3.4f, 0, 10.6f));
         Assert.Equal(new Vector3(3, 0, 9), piece.transform.position);
         TouchAt(new Vector3(30, 0, 10));
         Assert.Equal(new Vector3(3, 0, 9), piece.transform.position);
         Engine.Lift();
-        button.OnEndDrag();
+        Scenes.Panel[(int)Figure.Dirt].OnEndDrag();
     }
 
     [Fact]
     public void HandleSlidesTheNewestPieceAlongThePreviousExitAndTurnsIt()
     {
-        Editor();
-        Place(Figure.Dirt);
-        TapOk();
-        FigureItem piece = Place(Figure.Dirt);
+        FigureItem piece = Track(Figure.Dirt, Figure.Dirt)[1];
 
         DragHandle(new Vector3(3, 0, 12));
         Assert.Equal(new Vector3(0, 0, 10), piece.transform.position);
@@ -72,11 +65,8 @@ public class EditorTests
     [Fact]
     public void StraightsFillTheGapAndGoWhenItCloses()
     {
-        Editor();
-        FigureItem first = Place(Figure.Dirt);
-        TapOk();
-        FigureItem second = Place(Figure.Dirt);
-
+        FigureItem[] pieces = Track(Figure.Dirt, Figure.Dirt);
+        FigureItem first = pieces[0], second = pieces[1];
         DragHandle(new Vector3(0, 0, 12));
         Frames(1);
         Assert.Equal(new[] { new Vector3(0, 0, 8), new Vector3(0, 0, 6) }, second.straightLine.Select(s => s.transform.position));
@@ -91,14 +81,9 @@ public class EditorTests
     [Fact]
     public void PlacementCheckFollowsTheExitLineAndOverlaps()
     {
-        Editor();
-        Place(Figure.Dirt);
+        Track(Figure.Dirt);
         TapOk();
-        EditorDragFigure button = Scenes.Panel[(int)Figure.Dirt];
-        button.OnStartDragFigure();
-        button.InDragZone();
-        Frames(2);
-        FigureItem piece = Scenes.Controller.GetLastFigure();
+        FigureItem piece = DragIn(Figure.Dirt);
         Assert.True(Scenes.Ok.interactable && Scenes.Play.interactable);
         AssertGlow(piece, true);
 
@@ -127,12 +112,8 @@ public class EditorTests
     [Fact]
     public void RemovingTheNewestPieceTakesItsStraightsAndTheCheckMovesBack()
     {
-        Editor();
-        FigureItem first = Place(Figure.Dirt);
-        TapOk();
-        FigureItem second = Place(Figure.Dirt);
-        TapOk();
-        FigureItem third = Place(Figure.Dirt);
+        FigureItem[] pieces = Track(Figure.Dirt, Figure.Dirt, Figure.Dirt);
+        FigureItem first = pieces[0], second = pieces[1], third = pieces[2];
         DragHandle(new Vector3(0, 0, 17));
         Frames(1);
         Assert.NotNull(second.transform.FindChild("Straight(Clone)"));
@@ -151,11 +132,8 @@ public class EditorTests
     [Fact]
     public void PlayBuildsTheRideFileAndOpensTheRideScene()
     {
-        Editor();
+        Track(Figure.Dirt, Figure.Spine);
         PlayerPrefs.SetInt("Editor_ID", 3);
-        Place(Figure.Dirt);
-        TapOk();
-        Place(Figure.Spine);
         DragHandle(new Vector3(0, 0, 9));
         PlayerPrefs.SetInt("IsEdit", 1);
 

@@ -45,6 +45,28 @@ static class Host
         return Scenes.Controller.GetLastFigure();
     }
 
+    /// <summary>Loads the Editor and places the figures one after the other, tapping OK between them.</summary>
+    public static FigureItem[] Track(params FigureItem.EditorFigure[] types)
+    {
+        Editor();
+        FigureItem[] pieces = new FigureItem[types.Length];
+        for (int i = 0; i < types.Length; i++)
+        {
+            if (i > 0) TapOk();
+            pieces[i] = Place(types[i]);
+        }
+        return pieces;
+    }
+
+    /// <summary>Starts dragging a figure in from its panel button, which places it.</summary>
+    public static FigureItem DragIn(FigureItem.EditorFigure type)
+    {
+        Scenes.Panel[(int)type].OnStartDragFigure();
+        Scenes.Panel[(int)type].InDragZone();
+        Frames(2);
+        return Scenes.Controller.GetLastFigure();
+    }
+
     /// <summary>Taps OK, which hides the position canvas.</summary>
     public static void TapOk() { Scenes.PositionCanvas.SetActive(false); }
 

@@ -38,7 +38,7 @@ namespace UnityEngine
             if (sceneToLoad != null) LoadScene();
             Physics.SendTriggers();
             foreach (MonoBehaviour b in behaviours.ToArray())
-                if (b.enabledNow && !b.started) { b.started = true; Call(b, "Start"); }
+                if (b.enabledNow && !b.started && !Doomed(b)) { b.started = true; Call(b, "Start"); }
             var waiting = onNull.ToArray();
             onNull.Clear();
             Each("Update");
@@ -55,6 +55,14 @@ namespace UnityEngine
             }
             Input.key = null;
             Time.time += FrameTime;
+        }
+
+        /// <summary>Waiting to be destroyed: such a script is not started, as in the engine, where a tap's Destroy ends its own frame.</summary>
+        static bool Doomed(Component c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parentT)
+                if (toDestroy.Contains(t.gameObject)) return true;
+            return toDestroy.Contains(c);
         }
 
         static void Each(string message)
