@@ -161,10 +161,14 @@ namespace UnityEngine
 
         static void Send(string message, Collider a, Collider b)
         {
-            foreach (Component c in a.gameObject.components.ToArray())
-                if (c is MonoBehaviour && ((MonoBehaviour)c).enabledNow) Engine.Call((MonoBehaviour)c, message, b);
-            foreach (Component c in b.gameObject.components.ToArray())
-                if (c is MonoBehaviour && ((MonoBehaviour)c).enabledNow) Engine.Call((MonoBehaviour)c, message, a);
+            Send(message, a.gameObject, b);
+            Send(message, b.gameObject, a);
+        }
+
+        static void Send(string message, GameObject to, Collider other)
+        {
+            foreach (Component c in to.components.ToArray())
+                if (c is MonoBehaviour && ((MonoBehaviour)c).enabledNow) Engine.Call((MonoBehaviour)c, message, other);
         }
     }
 }
