@@ -105,6 +105,8 @@ public class EditorDragFigure : MonoBehaviour
         {
             inDragZone = true;
             target = controller.InstantiateFigure(figure);
+            if (!target)
+                return;
             AnalyticsInstiate();
             screenPosition = Camera.main.WorldToScreenPoint(target.transform.position);
             if (SetPositionCanvas)

@@ -22,8 +22,8 @@ public class EditorTraceController : MonoBehaviour
     {
         if (m_stackFigure.Count > 0)
         {
-            // Only the top entry is destroyed; an empty stack just logs.
-            Destroy(m_stackFigure.Peek());
+            // Only the top figure is destroyed; an empty stack just logs.
+            Destroy(m_stackFigure.Peek().gameObject);
             m_stackFigure.Pop();
             Debug.Log("Delete last figure");
         }
@@ -66,7 +66,7 @@ public class EditorTraceController : MonoBehaviour
 
         // Each block ends in one newline, so a trailing empty piece is counted too: "a!\nb!\n"
         // gives 3.
-        string[] arrayStr = file.Split(new string[] { System.Environment.NewLine }, System.StringSplitOptions.None);
+        string[] arrayStr = file.Split(new string[] { "\n" }, System.StringSplitOptions.None);
         // Stored per editor slot, keyed by Editor_ID (0 when unset).
         PlayerPrefs.SetInt("EditorTrace_CountPointTrace_" + PlayerPrefs.GetInt("Editor_ID"), arrayStr.Length);
         Debug.Log("Count point trace: " + arrayStr.Length);
@@ -141,8 +141,6 @@ public class EditorTraceController : MonoBehaviour
             pathFile = "file://" + Application.streamingAssetsPath + "/LevelsData/" + nameFile + ".data";//конструктор пути
         //выводим фаил
         Debug.Log("Read file: " + nameFile);
-        // Replaces both branches above, so every platform uses this path.
-        pathFile = Application.streamingAssetsPath + "/LevelsData/" + nameFile + ".data";
         //обработка данных
         WWW www = new WWW(pathFile);//взаимодействие с файлом
         // Blocks until loaded so the text can be returned from this call.
@@ -156,9 +154,9 @@ public class EditorTraceController : MonoBehaviour
             // Fields 10–12 get the figure's position added. A record with fewer than 13 fields
             // throws.
             string[] line = arrayText[i].Split(' ');//деление по детальным точкам
-            line[10] = (System.Convert.ToSingle(line[10]) + offset.x) + string.Empty;
-            line[11] = (System.Convert.ToSingle(line[11]) + offset.y) + string.Empty;
-            line[12] = (System.Convert.ToSingle(line[12]) + offset.z) + string.Empty;
+            line[10] = (System.Convert.ToSingle(line[10], System.Globalization.CultureInfo.InvariantCulture) + offset.x).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            line[11] = (System.Convert.ToSingle(line[11], System.Globalization.CultureInfo.InvariantCulture) + offset.y).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            line[12] = (System.Convert.ToSingle(line[12], System.Globalization.CultureInfo.InvariantCulture) + offset.z).ToString(System.Globalization.CultureInfo.InvariantCulture);
             string temp = string.Empty;
             for (int line_i = 0; line_i < line.Length - 1; line_i++)
             {

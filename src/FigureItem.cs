@@ -219,6 +219,7 @@ public class FigureItem : MonoBehaviour
                 // Removes straights that reach this figure or beyond, for example after it moved
                 // closer.
                 DestroyLastStraight();
+                curStraightPos = straightLine.Count > 0 ? straightLine.Peek().transform.position : controller.figures[numInArray - 1].endPos;
             }
             
         }

@@ -21,6 +21,7 @@ public class SetEditorLocationData : MonoBehaviour
             if (!stackFigures.Peek().transform)//убираем из стэка фигуру без transform
             {
                 stackFigures.Pop();
+                continue;
             }
             data += "|" + (int)stackFigures.Peek().typeFigure + "/" + stackFigures.Peek().transform.position.x + "/" + stackFigures.Peek().transform.position.y + "/" + stackFigures.Peek().transform.position.z + "/" + stackFigures.Peek().transform.rotation.eulerAngles.y;
             stackFigures.Pop();

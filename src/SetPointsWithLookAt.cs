@@ -33,7 +33,7 @@ public class SetPointsWithLookAt : MonoBehaviour {
             Transform target = GameObject.Find(string.Empty + (index + i)).transform;
             origin.position = origin.position;
             origin.LookAt(target);
-            sum += origin.localEulerAngles.x;
+            sum += Mathf.DeltaAngle(0f, origin.localEulerAngles.x);
         }
         obj.localRotation = Quaternion.Euler(sum/10f, rotObj.y, rotObj.z);
     }

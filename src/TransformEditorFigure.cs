@@ -140,7 +140,7 @@ public class TransformEditorFigure : MonoBehaviour
         startPositionTouch = data.position;
         screenPosition = Camera.main.WorldToScreenPoint(target.transform.position);
         isDrag = true;
-        if (!chooseObjectGreen)
+        if (chooseObjectGreen)
         {
             if (checkPos.rightPosition)
             {
@@ -153,7 +153,7 @@ public class TransformEditorFigure : MonoBehaviour
         }
         else
         {
-            chooseObjectGreen.SetActive(true);
+            chooseObjectRed.SetActive(!checkPos.rightPosition);
         }
     }
 

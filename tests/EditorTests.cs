@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Host;
 using Figure = FigureItem.EditorFigure;
@@ -31,6 +32,11 @@ public class EditorTests
         Assert.True(Scenes.Controller.failedInstiate.activeSelf);
         Assert.Equal(4, Scenes.Controller.countFigure);
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<FigureItem>().Length);
+
+        Scenes.Controller.failedInstiate.SetActive(false);
+        DragIn(Figure.Dirt);
+        Assert.True(Scenes.Controller.failedInstiate.activeSelf);
+        Assert.Equal(4, Scenes.Controller.countFigure);
     }
 
     [Fact]
@@ -91,6 +97,10 @@ public class EditorTests
         Frames(1);
         Assert.False(Scenes.Ok.interactable || Scenes.Play.interactable);
         AssertGlow(piece, false);
+        Scenes.Handle.GetComponent<EventTrigger>().OnPointerDown(new PointerEventData());
+        Assert.True(Scenes.Handle.chooseObjectRed.activeSelf);
+        Assert.False(Scenes.Handle.chooseObjectGreen.activeSelf);
+        Scenes.Handle.OnEndDrag();
 
         TouchAt(new Vector3(0, 0, 3));
         Frames(4);
@@ -163,6 +173,11 @@ public class EditorTests
         Assert.Equal(new Vector3(0, 0, 7), Scenes.Controller.figures[1].transform.position);
         Assert.Equal(Figure.Spine, Scenes.Controller.figures[1].typeFigure);
         Assert.True(Scenes.PositionCanvas.activeSelf);
+
+        GameObject spine = Scenes.Controller.figures[1].gameObject;
+        Scenes.Controller.GetComponent<EditorTraceController>().DeleteFugure();
+        Frames(1);
+        Assert.False(spine);
     }
 
     [Fact]

@@ -129,7 +129,7 @@ public class ScriptTests
     {
         Reset();
         Transform[] points = Points(10);
-        for (int i = 0; i < 10; i++) points[i].position = new Vector3(i % 3, -0.1f * i * i, i);
+        for (int i = 0; i < 10; i++) points[i].position = new Vector3(i % 3, (i % 2 - 0.5f) * 0.2f * i, i);
         SetPointsWithLookAt tool = Script<SetPointsWithLookAt>();
         tool.endNum = 1;
         tool.gameObject.SetActive(true);
@@ -141,7 +141,7 @@ public class ScriptTests
             Vector3 d = points[i].position - points[0].position;
             sum += Math.Atan2(-d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * 180 / Math.PI;
         }
-        Assert.Equal(sum / 10, points[0].localEulerAngles.x, 3);
+        Assert.Equal(sum / 10, Mathf.DeltaAngle(0, points[0].localEulerAngles.x), 3);
     }
 
     [Fact]

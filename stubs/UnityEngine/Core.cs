@@ -61,13 +61,13 @@ namespace UnityEngine
         public static bool isMobilePlatform { get { return false; } }
     }
 
-    /// <summary>Reads a local file; a leading file:// is dropped and a missing file reads as "".</summary>
+    /// <summary>Reads a local file:// URL; a path with no scheme, as on a desktop player, or a missing file reads as "".</summary>
     public class WWW
     {
         public WWW(string url)
         {
-            string path = url.StartsWith("file://") ? url.Substring(7) : url;
-            text = File.Exists(path) ? File.ReadAllText(path) : "";
+            string path = url.StartsWith("file://") ? url.Substring(7) : null;
+            text = path != null && File.Exists(path) ? File.ReadAllText(path) : "";
         }
 
         public bool isDone { get { return true; } }
