@@ -78,7 +78,7 @@ public class EditorGrid : MonoBehaviour
         {
             for (int x = 0; x < width / cellSize; x++)
             {
-                GameObject slot = Instantiate(grid, transform) as GameObject;
+                GameObject slot = Instantiate(grid, transform);
                 slot.GetComponent<RectTransform>().anchoredPosition = new Vector2(x * cellSize, y * cellSize);
                 slots.Add(slot.transform);
             }

@@ -205,9 +205,9 @@ public class FigureItem : MonoBehaviour
                 curStraightPos = straightLine.Peek().transform.position;
             // Adds a straight 2 units further on while the gap is at least 2.5. A 7-unit gap gives
             // straights at 2, 4 and 6, leaving 1.
-            while ((controller.figures[numInArray].transform.position - curStraightPos).magnitude >= (float)2.5 && straightLine.Count < 50)//заполнение стэка растояния
+            while ((controller.figures[numInArray].transform.position - curStraightPos).magnitude >= 2.5f && straightLine.Count < 50)//заполнение стэка растояния
             {
-                straightLine.Push((GameObject)Instantiate(prefabStraight, curStraightPos + (-controller.figures[numInArray - 1].endPos + controller.figures[numInArray].transform.position).normalized * 2, Quaternion.identity));
+                straightLine.Push(Instantiate(prefabStraight, curStraightPos + (-controller.figures[numInArray - 1].endPos + controller.figures[numInArray].transform.position).normalized * 2, Quaternion.identity));
                 // Parented to the previous figure, so they move and are destroyed with it.
                 straightLine.Peek().transform.SetParent(controller.figures[numInArray - 1].transform);
 

@@ -19,7 +19,7 @@ public class SetFigureOnLocation : MonoBehaviour {
     public GameObject failedInstiate;
 
 	private void Start() {
-        traceController = (EditorTraceController)FindObjectOfType(typeof(EditorTraceController)) as EditorTraceController;
+        traceController = FindObjectOfType<EditorTraceController>();
 
         // Without "IsEdit", the saved layout is loaded and closed with a Finish piece at the end
         // of the last loaded piece. This needs at least one loaded piece.
@@ -47,7 +47,7 @@ public class SetFigureOnLocation : MonoBehaviour {
             // The previous end point and direction are refreshed before the new piece reads them.
             figures[countFigure - 1].CheckOffsetPoints();
         }
-        figures[countFigure] = ((GameObject)Object.Instantiate(prefabsFigure[(int)type])).GetComponent<FigureItem>();
+        figures[countFigure] = Object.Instantiate(prefabsFigure[(int)type]).GetComponent<FigureItem>();
         figures[countFigure].numInArray = countFigure;
         countFigure++;
         if (countFigure > 1)
@@ -124,7 +124,7 @@ public class SetFigureOnLocation : MonoBehaviour {
             string[] divideFigure = divideData[x].Split('/');
             // The type is parsed as a float and then cast to an int. Convert parses with the
             // current culture.
-            GameObject temp = (GameObject)Instantiate(prefabsFigure[(int)System.Convert.ToSingle(divideFigure[0])]);
+            GameObject temp = Instantiate(prefabsFigure[(int)System.Convert.ToSingle(divideFigure[0])]);
             temp.transform.position = new Vector3(System.Convert.ToSingle(divideFigure[1]), System.Convert.ToSingle(divideFigure[2]), System.Convert.ToSingle(divideFigure[3]));
             temp.transform.rotation = Quaternion.Euler(temp.transform.rotation.eulerAngles.x, System.Convert.ToSingle(divideFigure[4]), temp.transform.rotation.eulerAngles.z);
             figures[x - 3] = temp.GetComponent<FigureItem>();
