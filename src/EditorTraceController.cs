@@ -113,10 +113,8 @@ public class EditorTraceController : MonoBehaviour
 
     void WriteFile(string valueFile, string nameFile)//запись в выбранный файл
     {
-        string pathFile = Application.streamingAssetsPath + "/LevelsData/" + nameFile + ".data";//конструктор пути
-        // Replaces the path above, so the file goes to persistentDataPath, which is writable on
-        // Android, unlike streaming assets.
-        pathFile = Application.persistentDataPath + "/" + nameFile + ".data";
+        // persistentDataPath is writable on Android, unlike streaming assets.
+        string pathFile = Application.persistentDataPath + "/" + nameFile + ".data";//конструктор пути
         string[] values = new string[] { valueFile };
         // Replaces any existing file and adds a line terminator after the single value.
         File.WriteAllLines(pathFile, values);
@@ -176,9 +174,6 @@ public class EditorTraceController : MonoBehaviour
         // Copying a stack enumerates from the top, so the order reverses: the oldest figure ends
         // up on top and the trace is built start to finish.
         Stack<FigureItem> stackInverted = new Stack<FigureItem>(stackOriginal);//копируем исходный стэк
-        //устанавливаем текущий
-        Stack<FigureItem> result = new Stack<FigureItem>();
-        result = stackInverted;
-        return result;
+        return stackInverted;
     }
 }

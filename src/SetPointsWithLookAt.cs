@@ -27,13 +27,10 @@ public class SetPointsWithLookAt : MonoBehaviour {
         float sum = 0;
         for (int i = 0; i < 10; i++)
         {
-            // origin is the same object as obj, so each LookAt moves obj until the final rotation
-            // is written.
-            Transform origin = GameObject.Find(string.Empty + index).transform;
+            // Each LookAt turns obj; its final rotation is written after the loop.
             Transform target = GameObject.Find(string.Empty + (index + i)).transform;
-            origin.position = origin.position;
-            origin.LookAt(target);
-            sum += Mathf.DeltaAngle(0f, origin.localEulerAngles.x);
+            obj.LookAt(target);
+            sum += Mathf.DeltaAngle(0f, obj.localEulerAngles.x);
         }
         obj.localRotation = Quaternion.Euler(sum/10f, rotObj.y, rotObj.z);
     }

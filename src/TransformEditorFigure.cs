@@ -136,7 +136,6 @@ public class TransformEditorFigure : MonoBehaviour
 
     public void OnStartDragFigure(PointerEventData data)
     {
-        Vector2 dChangePos = data.position - imgTranslate.anchoredPosition;
         startPositionTouch = data.position;
         screenPosition = Camera.main.WorldToScreenPoint(target.transform.position);
         isDrag = true;
