@@ -56,11 +56,11 @@ public class EditorDragFigure : MonoBehaviour
         // only.
         if (Physics.Raycast(Camera.main.transform.position, (pointOnScreen - Camera.main.transform.position).normalized, out hit, 300, LayerMask.GetMask("Default")))//выводим траекторию от камеры к земле
         {
-            Vector3 offset = target.GetComponent<FigureItem>().endPos;
+            Vector3 targetEndPos = target.GetComponent<FigureItem>().endPos;
 
             Vector3 pos = hit.point;
             //если позиция в пределах объекта
-            if (ClampGroundPos(pos - (controller.GetLastFigure().endPos - target.position)/2) && ClampGroundPos(pos - (controller.GetLastFigure().endPos - target.position)/2 + offset - target.transform.position))
+            if (ClampGroundPos(pos - (controller.GetLastFigure().endPos - target.position)/2) && ClampGroundPos(pos - (controller.GetLastFigure().endPos - target.position)/2 + targetEndPos - target.transform.position))
             {
                 target.transform.position = pos - (controller.GetLastFigure().endPos - target.position) / 2; //фигура становиться на пересечение траектории с землёй
             }
@@ -78,7 +78,7 @@ public class EditorDragFigure : MonoBehaviour
         if (!result)
             return;
 
-        AnalyticsInstiate();
+        AnalyticsInstantiate();
         if (SetPositionCanvas)
             SetPositionCanvas.SetActive(true);//активация UI
     }
@@ -107,7 +107,7 @@ public class EditorDragFigure : MonoBehaviour
             target = controller.InstantiateFigure(figure);
             if (!target)
                 return;
-            AnalyticsInstiate();
+            AnalyticsInstantiate();
             screenPosition = Camera.main.WorldToScreenPoint(target.transform.position);
             if (SetPositionCanvas)
                 SetPositionCanvas.SetActive(true);
@@ -135,7 +135,7 @@ public class EditorDragFigure : MonoBehaviour
         return true;
     }
 
-    void AnalyticsInstiate()//аналитика
+    void AnalyticsInstantiate()//аналитика
     {
         // Each event uses the figure type as its key, with a count of 1.
         string eventName = "CustomLocation: Figure init";

@@ -59,8 +59,8 @@ public class EditorTraceController : MonoBehaviour
             if (stackFig.Count > 0)
             {
                 // After Pop, the top is the next figure along the track.
-                Vector3 prevPoint = stackFig.Peek().transform.position;
-                file += AddStraightLine(dirOnPrev, curPoint, prevPoint);
+                Vector3 nextPoint = stackFig.Peek().transform.position;
+                file += AddStraightLine(dirOnPrev, curPoint, nextPoint);
             }
         }
 

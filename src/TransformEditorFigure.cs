@@ -92,8 +92,8 @@ public class TransformEditorFigure : MonoBehaviour
 
             // Keeps the piece's screen depth so the touch maps onto the piece's plane.
             Vector3 currentScreenSpace = new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, screenPosition.z);
-            Vector3 wordlPos = Camera.main.ScreenToWorldPoint(currentScreenSpace);
-            Vector3 moveDirection = (wordlPos - Camera.main.transform.position + offset).normalized;
+            Vector3 worldPos = Camera.main.ScreenToWorldPoint(currentScreenSpace);
+            Vector3 moveDirection = (worldPos - Camera.main.transform.position + offset).normalized;
             RaycastHit hit;
             if (Physics.Raycast(Camera.main.transform.position, moveDirection, out hit, 300f, LayerMask.GetMask("Default")))
             {
