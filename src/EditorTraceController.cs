@@ -81,7 +81,6 @@ public class EditorTraceController : MonoBehaviour
     string AddStraightLine(Vector3 direction, Vector3 startPos, Vector3 endPos)////добавляем прямую линию
     {
         // Only the four horizontal axes get a suffix; any other direction uses the bare name.
-        // -Vector3.back is forward.
         string prefabName = "Straight1m";
         // Distance rounded to whole units and capped at 1000. For example, 6.4 gives 6 straights,
         // one unit apart.
@@ -94,7 +93,7 @@ public class EditorTraceController : MonoBehaviour
         if (direction == Vector3.back)
             prefabName += "_back";
         //направление вперёд
-        else if (direction == -Vector3.back)
+        else if (direction == Vector3.forward)
             prefabName += "_forward";
         //направление вправо
         else if (direction == Vector3.right)

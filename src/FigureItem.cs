@@ -55,7 +55,7 @@ public class FigureItem : MonoBehaviour
             // name.
             if (directionOnStart == Vector3.back)
                 return m_nameFileTrace + "_back";
-            else if (directionOnStart == -Vector3.back)
+            else if (directionOnStart == Vector3.forward)
                 return m_nameFileTrace + "_forward";
             else if (directionOnStart == Vector3.right)
                 return m_nameFileTrace + "_right";

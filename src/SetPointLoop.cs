@@ -24,6 +24,6 @@ public class SetPointLoop : MonoBehaviour {
         obj.position = new Vector3(0, 0, -radius);
         // Every call starts from (0,0,-radius) and turns index steps of 360/endNum about the x axis;
         // for example, endNum 8 puts point 3 at 135°.
-        obj.RotateAround(new Vector3(0, 0, 0), Vector3.right, 360f / endNum * index);
+        obj.RotateAround(Vector3.zero, Vector3.right, 360f / endNum * index);
     }
 }
